@@ -26,7 +26,7 @@ namespace ConvenientClock
 		private DateTimePicker dateTimePickerAlarmDate;
 		private Label label2;
 		private Label label1;
-		private DateTimePicker dateTimePickerAlarmTime;
+		protected DateTimePicker dateTimePickerAlarmTime;
 		private TabPage tabPageEggTimer;
 
 		private GroupBox groupBox3;
