@@ -652,26 +652,27 @@ namespace ConvenientClock
 
 		public static bool isAM(uint hour24)
 		{
-			return hour24 >= 1 && hour24 <= 12;
+			return hour24 <= 11;
 		}
 
 		public static uint toAM_PMFormat(uint hour24)
 		{
 			uint result = hour24;
-			// Hours outside 1..12 are shifted by 12. Example: 13 gives 1, and 0 gives |0 - 12| =
-			// 12.
-			if (!isAM(hour24)) result = (uint)Math.Abs((int)hour24 - 12);
+			// Hours 13..23 are shifted by 12 and hour 0 is 12 AM. Example: 13 gives 1, 12 stays
+			// 12 (PM), and 0 gives |0 - 12| = 12.
+			if (hour24 == 0 || hour24 > 12) result = (uint)Math.Abs((int)hour24 - 12);
 			return result;
 		}
 
 		public static uint to24HourFormat(uint AM_PM_hour, bool isAM)
 		{
-			if (isAM) return AM_PM_hour;
+			// 12 AM is midnight, hour 0.
+			if (isAM) return AM_PM_hour % 12;
 			else
 			{
-				// Example: 11 PM gives 23. 12 PM gives 24, which becomes 0.
+				// Example: 11 PM gives 23. 12 PM is noon and stays 12.
 				uint result = AM_PM_hour + 12;
-				if (result >= 24) return 0;
+				if (result >= 24) return 12;
 				return result;
 			}
 		}
