@@ -136,13 +136,10 @@ namespace ConvenientClock
             {
                 if (useAlarmDate)
                 {
-                    // Each date and time part is compared with today's value on its own. Only when
-                    // every part is less than or equal to now is the alarm moved to the current
-                    // minute. For example, with now at 2025-06-10 08:30, an alarm at 2025-06-09
-                    // 08:00 becomes 2025-06-10 08:30.
-                    if (alarmYear <= DateTime.Today.Year && alarmMonth <= DateTime.Today.Month &&
-                        alarmDay <= DateTime.Today.Day && hour <= DateTime.Now.Hour &&
-                        minute <= DateTime.Now.Minute)
+                    // The alarm's moment is compared with now as a whole. When it is at or before
+                    // now, the alarm is moved to the current minute. For example, with now at
+                    // 2025-06-10 08:30, an alarm at 2025-06-09 09:00 becomes 2025-06-10 08:30.
+                    if (isAtOrBeforeNow(alarmYear, alarmMonth, alarmDay, hour, minute))
                     {
                         alarmYear = (uint)DateTime.Now.Year;
                         alarmMonth = (uint)DateTime.Now.Month;
@@ -195,6 +192,19 @@ namespace ConvenientClock
             this.fontSizeAMPM = fontSizeAMPM;
             this.fontSizeAlarmAMPM = fontSizeAlarmAMPM;
             this.fontSizeAlarmDateAMPM = fontSizeAlarmDateAMPM;
+        }
+
+        /// <summary>
+        /// Whether the given moment is at or before the current minute. The parts are compared
+        /// as one number, so values that form no valid date (from a hand-edited file) never throw.
+        /// </summary>
+        public static bool isAtOrBeforeNow(uint year, uint month, uint day, uint hour, uint minute)
+        {
+            DateTime now = DateTime.Now;
+            ulong moment = ((((ulong)year * 100 + month) * 100 + day) * 100 + hour) * 100 + minute;
+            ulong current = ((((ulong)now.Year * 100 + (ulong)now.Month) * 100 + (ulong)now.Day) * 100
+                + (ulong)now.Hour) * 100 + (ulong)now.Minute;
+            return moment <= current;
         }
 
         /// <summary>

@@ -65,15 +65,15 @@ namespace ConvenientClock
 			this.alarmParams = alarmParams;
 			newAlarmParams = alarmParams.clone();
 
-			// bit of validation of the dates
-			if ( alarmParams.alarmYear < dateTimePickerAlarmDate.MinDate.Year )
-				if ( alarmParams.alarmMonth < dateTimePickerAlarmDate.MinDate.Month )
-					if ( alarmParams.alarmDay < dateTimePickerAlarmDate.MinDate.Day )
+			// alarm date can't be in the past, so set its min date to today
+			dateTimePickerAlarmDate.MinDate = DateTime.Today;
+
+			// bit of validation of the dates: the date is compared with MinDate as a whole
+			if ( alarmParams.alarmYear * 10000 + alarmParams.alarmMonth * 100 + alarmParams.alarmDay
+				< dateTimePickerAlarmDate.MinDate.Year * 10000 + dateTimePickerAlarmDate.MinDate.Month * 100 + dateTimePickerAlarmDate.MinDate.Day )
 			{
-				// reset to defaults if needed
+				// reset to defaults if needed: a date before today becomes today
 				alarmParams.alarmYear = (uint)dateTimePickerAlarmDate.MinDate.Year;
-				// This runs only when year, month and day are all below MinDate, because the three
-				// ifs are nested.
 				alarmParams.alarmMonth = (uint)dateTimePickerAlarmDate.MinDate.Month;
 				alarmParams.alarmDay = (uint)dateTimePickerAlarmDate.MinDate.Day;
 			}
@@ -99,8 +99,6 @@ namespace ConvenientClock
 			// set up datetimepickers
 			dateTimePickerAlarmTime.CustomFormat = "HH':'mm";
 			dateTimePickerEggTimerTime.CustomFormat = "HH':'mm";
-			// alarm date can't be in the past, so set its min date to today
-			dateTimePickerAlarmDate.MinDate = DateTime.Today;
 
 			// current alarm params
 			dateTimePickerAlarmDate.Value = new DateTime( (int)alarmParams.alarmYear, (int)alarmParams.alarmMonth, (int)alarmParams.alarmDay );
@@ -549,8 +547,8 @@ namespace ConvenientClock
 
 		/// <summary>
 		/// This is called directly with null arguments from several places, so it must not use
-		/// sender or e. It only compares month and day with today. When a dated alarm falls on
-		/// today, a time earlier than the current minute is raised to the current time.
+		/// sender or e. When a dated alarm falls on today, a time earlier than the current minute
+		/// is raised to the current time.
 		/// </summary>
 		private void dateTimePickerAlarmTime_ValueChanged(object sender, System.EventArgs e)
 		{
@@ -558,7 +556,7 @@ namespace ConvenientClock
 			if ( dateTimePickerAlarmDate.Checked )
 			{
 				// if date is today
-				if ( dateTimePickerAlarmDate.Value.Month == DateTime.Now.Month && dateTimePickerAlarmDate.Value.Day == DateTime.Now.Day )
+				if ( dateTimePickerAlarmDate.Value.Date == DateTime.Today )
 				{
 					// and the time is in the passed, then reset them to now
 					if ( dateTimePickerAlarmTime.Value.Hour < DateTime.Now.Hour || ( dateTimePickerAlarmTime.Value.Hour == DateTime.Now.Hour && dateTimePickerAlarmTime.Value.Minute < DateTime.Now.Minute ) )

@@ -499,14 +499,10 @@ namespace ConvenientClock
                 // Check whether alarm date is already in time (skip if egg timer)
                 if (!alarmParams.useEggTimer && alarmParams.useAlarmDate && !repeatAlarm)
                 {
-                    // When every field of the stored year, month, day, hour and minute is at or
-                    // below the current one, the alarm is moved to the current minute and the
-                    // labels are redrawn.
-                    if (alarmParams.alarmYear <= (ulong)DateTime.Now.Year
-                        && alarmParams.alarmMonth <= (ulong)DateTime.Now.Month
-                        && alarmParams.alarmDay <= (ulong)DateTime.Now.Day
-                        && alarmParams.hour <= (ulong)DateTime.Now.Hour
-                        && alarmParams.minute <= (ulong)DateTime.Now.Minute)
+                    // When the stored moment is at or before now, the alarm is moved to the
+                    // current minute and the labels are redrawn.
+                    if (AlarmParams.isAtOrBeforeNow(alarmParams.alarmYear, alarmParams.alarmMonth,
+                        alarmParams.alarmDay, alarmParams.hour, alarmParams.minute))
                     {
                         alarmParams.alarmDay = (uint)DateTime.Now.Day;
                         alarmParams.alarmMonth = (uint)DateTime.Now.Month;
