@@ -133,7 +133,6 @@ namespace ConvenientClock
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.CancelButton = this.buttonCancel;
 			this.ClientSize = new System.Drawing.Size(288, 112);
-			this.ControlBox = false;
 			this.Controls.Add(this.labelMessage);
 			this.Controls.Add(this.buttonCancel);
 			this.Controls.Add(this.buttonOK);

@@ -476,6 +476,8 @@ namespace ConvenientClock
 
 		private void menuItemExit_Click(object sender, System.EventArgs e)
 		{
+			// Under Mono a tray icon still shown when the message loop ends fails in its finalizer.
+			this.notifyIcon.Visible = false;
 			Application.Exit();
 		}
 
