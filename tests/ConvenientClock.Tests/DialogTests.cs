@@ -55,7 +55,7 @@ namespace ConvenientClock.Tests
 			AlarmParams alarmParams = new AlarmParams();
 			alarmParams.useEggTimer = true;
 			alarmParams.eggMinute = 1;
-			using (FormMain form = new FormMain(alarmParams))
+			using (FormMain form = NewMain(alarmParams))
 			{
 				form.Show();
 				CheckBox enable = Field<CheckBox>(form, "checkBoxEnableAlarm");
@@ -82,7 +82,7 @@ namespace ConvenientClock.Tests
 			alarmParams.hour = (uint)DateTime.Now.Hour;
 			alarmParams.minute = (uint)DateTime.Now.Minute;
 			alarmParams.enableAlarm = true;
-			using (FormMain form = new FormMain(alarmParams))
+			using (FormMain form = NewMain(alarmParams))
 			{
 				form.Show();
 				OnDialog<DialogAlarm>(dialog => Press(dialog, "buttonOK"));

@@ -54,6 +54,17 @@ namespace ConvenientClock.Tests
 			timer.Start();
 		}
 
+		/// <summary>
+		/// A main window whose own timer is stopped: the tests tick it themselves, and a disposed
+		/// window's timer would tick on into the next test.
+		/// </summary>
+		public static FormMain NewMain(AlarmParams alarmParams)
+		{
+			FormMain form = new FormMain(alarmParams);
+			Field<Timer>(form, "timer").Stop();
+			return form;
+		}
+
 		/// <summary>Presses a dialog's button the way a click does.</summary>
 		public static void Press(Form dialog, string button)
 		{

@@ -18,7 +18,7 @@ namespace ConvenientClock.Tests
 				+ "<alarmYear>" + tomorrow.Year + "</alarmYear><alarmMonth>" + tomorrow.Month + "</alarmMonth>"
 				+ "<alarmDay>" + tomorrow.Day + "</alarmDay><enableAlarm>True</enableAlarm></ConvenientClock>");
 
-			using (FormMain form = new FormMain(AlarmParams.loadFromXML(path)))
+			using (FormMain form = NewMain(AlarmParams.loadFromXML(path)))
 			{
 				form.Show();
 				Label date = Field<Label>(form, "labelAlarmDate");
@@ -36,7 +36,7 @@ namespace ConvenientClock.Tests
 		[Fact]
 		public void EachTickRedrawsTheTimeWithTheColonBlinking()
 		{
-			using (FormMain form = new FormMain(new AlarmParams()))
+			using (FormMain form = NewMain(new AlarmParams()))
 			{
 				Label time = Field<Label>(form, "labelTime");
 				form.TimerTick(null, null);
@@ -51,7 +51,7 @@ namespace ConvenientClock.Tests
 		public void SetAlarmOkStoresTheTimeAndCancelLeavesIt()
 		{
 			AlarmParams alarmParams = new AlarmParams();
-			using (FormMain form = new FormMain(alarmParams))
+			using (FormMain form = NewMain(alarmParams))
 			{
 				form.Show();
 				Label alarm = Field<Label>(form, "labelAlarm");
@@ -76,7 +76,7 @@ namespace ConvenientClock.Tests
 			AlarmParams alarmParams = new AlarmParams();
 			alarmParams.hour = 13;
 			alarmParams.minute = 5;
-			using (FormMain form = new FormMain(alarmParams))
+			using (FormMain form = NewMain(alarmParams))
 			{
 				form.Show();
 				Label time = Field<Label>(form, "labelTime");
@@ -104,7 +104,7 @@ namespace ConvenientClock.Tests
 		[Fact]
 		public void EscHidesTheWindowToTheTrayIconAndOpenBringsItBack()
 		{
-			using (FormMain form = new FormMain(new AlarmParams()))
+			using (FormMain form = NewMain(new AlarmParams()))
 			{
 				form.Show();
 				NotifyIcon icon = Field<NotifyIcon>(form, "notifyIcon");

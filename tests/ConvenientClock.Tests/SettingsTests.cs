@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Xunit;
+using static ConvenientClock.Tests.Helpers;
 
 namespace ConvenientClock.Tests
 {
@@ -20,7 +21,7 @@ namespace ConvenientClock.Tests
 			Environment.CurrentDirectory = folder;
 			try
 			{
-				new FormMain(saved).Dispose();
+				NewMain(saved).Dispose();
 				AlarmParams loaded = AlarmParams.loadFromXML("settings.xml");
 				foreach (FieldInfo field in typeof(AlarmParams).GetFields())
 					Assert.True(Equals(field.GetValue(saved), field.GetValue(loaded)), field.Name);
@@ -70,13 +71,13 @@ namespace ConvenientClock.Tests
 			// tomorrow at an earlier hour than now stays as it is, in AlarmParams and when FormMain enables it
 			AlarmParams future = Dated(new uint[] { (uint)tomorrow.Year, (uint)tomorrow.Month, (uint)tomorrow.Day, 0, 0 });
 			Assert.Equal((uint)tomorrow.Day, future.clone().alarmDay);
-			using (new FormMain(future))
+			using (NewMain(future))
 				Assert.Equal(0u, future.hour);
 			Assert.Equal((uint)tomorrow.Day, future.alarmDay);
 
 			// the window moves a passed one when it enables it
 			AlarmParams passedInWindow = Dated(new uint[] { (uint)yesterday.Year, (uint)yesterday.Month, (uint)yesterday.Day, 23, 59 });
-			using (new FormMain(passedInWindow))
+			using (NewMain(passedInWindow))
 				Assert.Equal((uint)DateTime.Today.Day, passedInWindow.alarmDay);
 		}
 
