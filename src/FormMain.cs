@@ -341,9 +341,13 @@ namespace ConvenientClock
 
 		private void FormMain_Load(object sender, System.EventArgs e)
 		{
+			// Minimized once Load has returned: under Mono, minimizing while the window is still
+			// being created hangs the start. Mono raises Load again whenever ShowInTaskbar
+			// recreates the window, so only the first Load minimizes it.
+			this.Load -= new System.EventHandler(this.FormMain_Load);
 			if (this.alarmParams.startMinimized)
 			{
-				this.WindowState = FormWindowState.Minimized;
+				this.BeginInvoke(new MethodInvoker(delegate { this.WindowState = FormWindowState.Minimized; }));
 			}
 		}
 

@@ -124,6 +124,35 @@ namespace ConvenientClock.Tests
 		}
 
 		[Fact]
+		public void StartMinimizedShowsOnlyTheTrayIconAndOpenKeepsTheWindowOpen()
+		{
+			AlarmParams alarmParams = new AlarmParams();
+			alarmParams.startMinimized = true;
+			using (FormMain form = NewMain(alarmParams))
+			{
+				form.Show();
+				NotifyIcon icon = Field<NotifyIcon>(form, "notifyIcon");
+				for (int i = 0; i < 50 && !icon.Visible; i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+				}
+				Assert.True(icon.Visible);
+				Assert.False(form.ShowInTaskbar);
+
+				// reopening recreates the window, which must not minimise it again
+				Call(form, "menuItemOpenConvenientClock_Click");
+				for (int i = 0; i < 20; i++)
+				{
+					Thread.Sleep(100);
+					Application.DoEvents();
+				}
+				Assert.Equal(FormWindowState.Normal, form.WindowState);
+				Assert.False(icon.Visible);
+			}
+		}
+
+		[Fact]
 		public void TwelveHourConversionsAtTheEdges()
 		{
 			// hour on the 24-hour clock, hour on the 12-hour clock, and whether it is AM
