@@ -65,6 +65,19 @@ namespace ConvenientClock.Tests
 			return form;
 		}
 
+		/// <summary>
+		/// Runs the message loop until done holds or five seconds have passed: the window manager
+		/// minimises and maps windows in its own time.
+		/// </summary>
+		public static void DoEventsUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 50 && !done(); i++)
+			{
+				System.Threading.Thread.Sleep(100);
+				Application.DoEvents();
+			}
+		}
+
 		/// <summary>Presses a dialog's button the way a click does.</summary>
 		public static void Press(Form dialog, string button)
 		{

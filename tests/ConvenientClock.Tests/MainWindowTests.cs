@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static ConvenientClock.Tests.Helpers;
@@ -109,12 +108,7 @@ namespace ConvenientClock.Tests
 				form.Show();
 				NotifyIcon icon = Field<NotifyIcon>(form, "notifyIcon");
 				Call(form, "FormMain_KeyDown", null, new KeyEventArgs(Keys.Escape));
-				// the window manager minimises the window in its own time
-				for (int i = 0; i < 50 && !icon.Visible; i++)
-				{
-					Thread.Sleep(100);
-					Application.DoEvents();
-				}
+				DoEventsUntil(() => icon.Visible);
 				Assert.True(icon.Visible);
 
 				Call(form, "menuItemOpenConvenientClock_Click");
@@ -132,21 +126,13 @@ namespace ConvenientClock.Tests
 			{
 				form.Show();
 				NotifyIcon icon = Field<NotifyIcon>(form, "notifyIcon");
-				for (int i = 0; i < 50 && !icon.Visible; i++)
-				{
-					Thread.Sleep(100);
-					Application.DoEvents();
-				}
+				DoEventsUntil(() => icon.Visible);
 				Assert.True(icon.Visible);
 				Assert.False(form.ShowInTaskbar);
 
 				// reopening recreates the window, which must not minimise it again
 				Call(form, "menuItemOpenConvenientClock_Click");
-				for (int i = 0; i < 20; i++)
-				{
-					Thread.Sleep(100);
-					Application.DoEvents();
-				}
+				DoEventsUntil(() => icon.Visible);
 				Assert.Equal(FormWindowState.Normal, form.WindowState);
 				Assert.False(icon.Visible);
 			}
