@@ -461,10 +461,10 @@ namespace ConvenientClock
 
 				showAlarmDateIfNeeded();
 
-				// The alarm is re-applied with the new time. Clearing repeatAlarm afterwards drops
-				// any pending daily repeat, so the new date and time are honoured.
-				checkBoxEnableAlarm_Click(this.checkBoxEnableAlarm, null);
+				// Clearing repeatAlarm drops any pending daily repeat, so the alarm is re-applied
+				// with the new date and time and a past date is caught.
 				this.repeatAlarm = false;
+				checkBoxEnableAlarm_Click(this.checkBoxEnableAlarm, null);
 			}
 
 			this.menuItemEditAlarm.Enabled = true;
@@ -562,7 +562,7 @@ namespace ConvenientClock
 							(  alarmParams.minute == (ulong)DateTime.Now.Minute
 							&& alarmParams.hour   == (ulong)DateTime.Now.Hour
 							&& (!repeatAlarm || (this.repeatAlarm && DateTime.Now.Day != lastAlarmDay))
-							&& (!alarmParams.useAlarmDate
+							&& (!alarmParams.useAlarmDate || repeatAlarm
 								||
 								(alarmParams.useAlarmDate && !repeatAlarm
 								&& alarmParams.alarmYear  == (ulong)DateTime.Now.Year

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -78,18 +79,30 @@ namespace ConvenientClock.Tests
 		{
 			if (DateTime.Now.Second > 55)
 				Thread.Sleep(5000);
-			AlarmParams alarmParams = new AlarmParams();
-			alarmParams.hour = (uint)DateTime.Now.Hour;
-			alarmParams.minute = (uint)DateTime.Now.Minute;
-			alarmParams.enableAlarm = true;
-			using (FormMain form = NewMain(alarmParams))
+			// an alarm without a date, and one dated today
+			foreach (bool dated in new[] { false, true })
 			{
-				form.Show();
-				OnDialog<DialogAlarm>(dialog => Press(dialog, "buttonOK"));
-				form.TimerTick(null, null);
-				DateTime tomorrow = DateTime.Today.AddDays(1);
-				Assert.True(Field<CheckBox>(form, "checkBoxEnableAlarm").Checked);
-				Assert.Equal(tomorrow.Day + "/" + tomorrow.Month, Field<Label>(form, "labelAlarmDate").Text);
+				AlarmParams alarmParams = new AlarmParams();
+				alarmParams.hour = (uint)DateTime.Now.Hour;
+				alarmParams.minute = (uint)DateTime.Now.Minute;
+				alarmParams.useAlarmDate = dated;
+				alarmParams.enableAlarm = true;
+				using (FormMain form = NewMain(alarmParams))
+				{
+					form.Show();
+					OnDialog<DialogAlarm>(dialog => Press(dialog, "buttonOK"));
+					form.TimerTick(null, null);
+					DateTime tomorrow = DateTime.Today.AddDays(1);
+					Assert.True(Field<CheckBox>(form, "checkBoxEnableAlarm").Checked);
+					Assert.Equal(tomorrow.Day + "/" + tomorrow.Month, Field<Label>(form, "labelAlarmDate").Text);
+
+					// a day later, at the same time, it rings again
+					bool rang = false;
+					OnDialog<DialogAlarm>(dialog => { rang = true; Press(dialog, "buttonOK"); });
+					typeof(FormMain).GetField("lastAlarmDay", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, 0);
+					form.TimerTick(null, null);
+					Assert.True(rang);
+				}
 			}
 		}
 
