@@ -59,9 +59,11 @@ namespace ConvenientClock
             }
             isInitialized = true;
 
-            // On failure the exception carries Bass's error code so the cause can be looked up.
+            // On failure the exception carries Bass's error code so the cause can be looked up. The
+            // flag is reset first, so a later instance can try again.
             if (!BASS_Init(1, freq, 0, 0, 0))
             {
+                isInitialized = false;
                 throw new Exception("Could not initialize Bass.dll. Error code: " + BASS_ErrorGetCode());
             }
 
@@ -169,7 +171,7 @@ namespace ConvenientClock
         {
             // Any earlier stream is stopped and freed first, so at most one handle is held.
             closeStream();
-            hstream = BASS_StreamCreateFile(false, path.ToCharArray(), 0, 0, 0);
+            hstream = BASS_StreamCreateFile(false, (path + '\0').ToCharArray(), 0, 0, 0);
             // Bass returns 0 when it cannot create a stream, for example when the file is missing
             // or cannot be read.
             if (hstream == 0)
@@ -247,9 +249,9 @@ namespace ConvenientClock
             if (isRunning)
             {
                 isRunning = false;
-                // Join(0) does not wait. The thread ends on its own on its next check of
-                // isRunning.
-                t.Join(0);
+                // Join waits for the thread's next check of isRunning, so it is no longer inside
+                // BASS_Update when the stream and the library are freed.
+                t.Join();
                 t = null;
                 BASS_Stop();
             }

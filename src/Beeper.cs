@@ -79,7 +79,8 @@ namespace ConvenientClock
         /// </summary>
         private static void ThreadProc()
         {
-            while (isRunning)
+            // A thread replaced by a restart within its cycle ends, so only the latest one beeps.
+            while (isRunning && t == Thread.CurrentThread)
             {
                 // Beep blocks for the whole duration, and then the thread sleeps for the same
                 // time. With a duration of 500 ms this gives one 500 ms tone per second.
