@@ -647,6 +647,7 @@ namespace ConvenientClock
 				checkBoxPlaySoundFile.Enabled = true;
 				checkBoxPlaySoundFile.Checked = true;
 			}
+			openFileDialog.Dispose();
 		}
 
 		// show a dialog box to select a program to execute at alarm
@@ -670,6 +671,7 @@ namespace ConvenientClock
 				textBoxProgramArgs.Enabled = true;
 				textBoxProgramArgs.Text = this.alarmParams.programArgs;
 			}
+			openFileDialog.Dispose();
 		}
 
 		/// <summary>
