@@ -564,7 +564,7 @@ namespace ConvenientClock
 							&& (!repeatAlarm || (this.repeatAlarm && DateTime.Now.Day != lastAlarmDay))
 							&& (!alarmParams.useAlarmDate || repeatAlarm
 								||
-								(alarmParams.useAlarmDate && !repeatAlarm
+								(alarmParams.useAlarmDate
 								&& alarmParams.alarmYear  == (ulong)DateTime.Now.Year
 								&& alarmParams.alarmMonth == (ulong)DateTime.Now.Month
 								&& alarmParams.alarmDay   == (ulong)DateTime.Now.Day
