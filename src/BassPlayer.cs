@@ -95,7 +95,7 @@ namespace ConvenientClock
         private static extern int BASS_GetVersion();
 
         [DllImport("bass.dll")]
-        private static extern bool BASS_Init(int device, int freq, int flags, uint win_0, uint clsid_0);
+        private static extern bool BASS_Init(int device, int freq, int flags, uint win, uint clsid);
 
         [DllImport("bass.dll")]
         private static extern int BASS_ErrorGetCode();

@@ -57,13 +57,13 @@ namespace ConvenientClock
         /// Starts a thread that beeps cyclic with a specified frequency
         /// </summary>
         /// <param name="frequency">the frequency in Hz</param>
-        /// <param name="duratn">the duration in ms</param>
-        public static void startBeeping(int frequency, int duratn)
+        /// <param name="durationMs">the duration in ms</param>
+        public static void startBeeping(int frequency, int durationMs)
         {
             // The values are stored even when beeping is already running, so a running thread
             // picks up the new tone on its next cycle.
             freq = frequency;
-            duration = duratn;
+            duration = durationMs;
             // Only one beep thread is started. Further calls only change the tone.
             if (isRunning)
             {
