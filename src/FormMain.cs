@@ -308,9 +308,9 @@ namespace ConvenientClock
 				try
 				{
 					FontFamily ff = new FontFamily(alarmParams.font);
-					this.labelTime.Font = new Font(ff, (float)alarmParams.fontSize24, FontStyle.Regular, GraphicsUnit.Point, 0);
-					this.labelAlarm.Font = new Font(ff, (float)alarmParams.fontSizeAlarm24, FontStyle.Regular, GraphicsUnit.Point, 0);
-					this.labelAlarmDate.Font = new Font(ff, (float)alarmParams.fontSizeAlarmDate24, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelTime.Font = new Font(ff, alarmParams.fontSize24, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelAlarm.Font = new Font(ff, alarmParams.fontSizeAlarm24, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelAlarmDate.Font = new Font(ff, alarmParams.fontSizeAlarmDate24, FontStyle.Regular, GraphicsUnit.Point, 0);
 				}
 				catch(Exception)
 				{
@@ -325,9 +325,9 @@ namespace ConvenientClock
 				try
 				{
 					FontFamily ff = new FontFamily(alarmParams.font);
-					this.labelTime.Font = new Font(ff, (float)alarmParams.fontSizeAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
-					this.labelAlarm.Font = new Font(ff, (float)alarmParams.fontSizeAlarmAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
-					this.labelAlarmDate.Font = new Font(ff, (float)alarmParams.fontSizeAlarmDateAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelTime.Font = new Font(ff, alarmParams.fontSizeAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelAlarm.Font = new Font(ff, alarmParams.fontSizeAlarmAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
+					this.labelAlarmDate.Font = new Font(ff, alarmParams.fontSizeAlarmDateAMPM, FontStyle.Regular, GraphicsUnit.Point, 0);
 				}
 				catch(Exception)
 				{
@@ -422,7 +422,7 @@ namespace ConvenientClock
 
             // Reset fonts if time format changed
             if((this.alarmParams.use24HourFormat && !oldTimeFormat)
-                || (!this.alarmParams.use24HourFormat && oldTimeFormat != false))
+                || (!this.alarmParams.use24HourFormat && oldTimeFormat))
             {
                 this.setFonts();
                 this.labelTime.Text = this.GetTime();
@@ -559,15 +559,15 @@ namespace ConvenientClock
 				if (
 						(!alarmParams.useEggTimer &&
 						(
-							(  alarmParams.minute == (ulong)DateTime.Now.Minute
-							&& alarmParams.hour   == (ulong)DateTime.Now.Hour
+							(  alarmParams.minute == DateTime.Now.Minute
+							&& alarmParams.hour   == DateTime.Now.Hour
 							&& (!repeatAlarm || (this.repeatAlarm && DateTime.Now.Day != lastAlarmDay))
 							&& (!alarmParams.useAlarmDate || repeatAlarm
 								||
 								(alarmParams.useAlarmDate
-								&& alarmParams.alarmYear  == (ulong)DateTime.Now.Year
-								&& alarmParams.alarmMonth == (ulong)DateTime.Now.Month
-								&& alarmParams.alarmDay   == (ulong)DateTime.Now.Day
+								&& alarmParams.alarmYear  == DateTime.Now.Year
+								&& alarmParams.alarmMonth == DateTime.Now.Month
+								&& alarmParams.alarmDay   == DateTime.Now.Day
 								)
 							)
 						)))
@@ -733,8 +733,8 @@ namespace ConvenientClock
 			// Splits the remaining seconds into h:m:s. Example: 3725 gives minutes 62, hours 1,
 			// minutes2 2, seconds 3725 - 3600 - 120 = 5, shown as 01:02:05.
 			uint minutes  = (uint)this.eggTimerSecondsTilAlarm / 60;
-			uint hours    = (uint) minutes / 60;
-			uint minutes2 = (uint) minutes - (hours * 60);
+			uint hours    = minutes / 60;
+			uint minutes2 = minutes - (hours * 60);
 			uint seconds  = (uint) (this.eggTimerSecondsTilAlarm - (hours * 60 * 60) - (minutes2 * 60));
 			return 
 				((hours   < 10 ? "0" + hours   : "" + hours  )) + ':' +
