@@ -703,8 +703,8 @@ namespace ConvenientClock
 				// we use the panel's enabled state to see if the panel is visible or not
 				panelOptions.Enabled = true;
 				// move OK and Cancel buttons to the new place
-				buttonOK.Location = new System.Drawing.Point( buttonOK.Location.X, Convert.ToInt32( 392 ) );
-				buttonCancel.Location = new System.Drawing.Point( buttonCancel.Location.X, Convert.ToInt32( 392 ) );			
+				buttonOK.Location = new System.Drawing.Point( buttonOK.Location.X, 392 );
+				buttonCancel.Location = new System.Drawing.Point( buttonCancel.Location.X, 392 );			
 
 				// change the height of the dialog
 				this.Height = 456;
