@@ -265,14 +265,12 @@ namespace ConvenientClock
                 // target field, and the text node that follows supplies its value.
                 while (textReader.Read())
                 {
-                    XmlNodeType nType = textReader.NodeType;
-                    switch (nType)
+                    switch (textReader.NodeType)
                     {
                         case XmlNodeType.Element:
                             // Element names are matched exactly and are case-sensitive. Unknown
                             // names leave currentElement unchanged.
-                            string elementName = textReader.Name;
-                            switch (elementName)
+                            switch (textReader.Name)
                             {
                                 // Entering the root turns on recognition of the setting elements.
                                 case "ConvenientClock":
